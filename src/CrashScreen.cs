@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds a hidden crash overlay in Start. A crash plays the sound, and after a delay the game
-/// stops.
+/// stops and the overlay shows.
 /// </summary>
 public class CrashScreen : MonoBehaviour
 {
@@ -71,6 +71,7 @@ public class CrashScreen : MonoBehaviour
 		// timeScale 0 freezes physics and FixedUpdate until restart sets it back to 1.
 		Time.timeScale = 0.0f;
 		crashed = true;
+		ShowCrashScreen();
 	}
 	
 	public void ShowCrashScreen()

@@ -309,4 +309,42 @@ public class GameTests
         Assert.True(text.material.color.a <= 0);
         Assert.Equal(20, text.fontSize);
     }
+
+    // Holds the gas past the low-speed limit, then puts a traffic car into the player's car.
+    private static void crashAtSpeed()
+    {
+        Enemy car = traffic()[2];
+        clearTraffic(car);
+        play("gas", "run 250", "lift");
+        car.transform.position = new Vector3(2, 0, 3);
+        play("run 2");
+    }
+
+    [Fact]
+    public void crashShowsTheOverlayThenRestartsOrGoesToTheMenu()
+    {
+        race("one_way.png");
+        crashAtSpeed();
+        Assert.False(PlayerCar.getInstance().activePlayer);
+        PlayerCar.stop(30);
+        Assert.Single(Application.objects.FindAll(o => o.name == "Explosion"));
+        play("run 40");
+        Assert.DoesNotContain("gamebreak", AndroidJavaObject.calls);
+        play("run 10");
+        Assert.Contains("gamebreak", AndroidJavaObject.calls);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("[transparent_screen.png] | Money Won: " + points() + " | [button_menu.png] | [button_restart.png]", Program.show());
+        play("press escape");
+        Assert.DoesNotContain("Game Paused", Program.show());
+
+        play("tap button_restart.png", "run 1");
+        Assert.Equal("GameScene_OneWay", Application.loadedLevelName);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Contains("MONEY | 0 | DISTANCE | 0 m", Program.show());
+
+        crashAtSpeed();
+        play("run 50", "tap button_menu.png");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Equal(1, Time.timeScale);
+    }
 }
