@@ -352,7 +352,7 @@ public class Enemy : MonoBehaviour
 		if( lane == 4 )
 		{
 			endX = 2;
-			endXRay = 2.3f;
+			endXRay = 1.7f;
 			switchPosition = -1;
 		}
 	}

@@ -93,9 +93,7 @@ public class HUD_Game : MonoBehaviour
 		// show as 60 km/h.
 		var playerSpeed = (int)(Mathf.Abs(Road.getInstance().speed) * 1.2f);
 		HUDSpeed.text = playerSpeed + " km/h";
-		// The clamp tests the pitch from the previous frame, so one frame can exceed 2.9 before
-		// being clamped back.
-		if(audio.pitch>2.9){
+		if(Mathf.Abs(Road.getInstance().speed) * 0.025f>2.9){
 			audio.pitch = 2.9f;
 		}else{
 			audio.pitch = Mathf.Abs(Road.getInstance().speed) * 0.025f;  

@@ -339,7 +339,7 @@ public class PlayerCar : MonoBehaviour
         if (!instance.exploded)
         {
             instance.exploded = true;
-            Instantiate(instance.explosion, instance.transform.position, instance.transform.rotation);
+            instance.explosion = (GameObject)Instantiate(instance.explosion, instance.transform.position, instance.transform.rotation);
         }
         crashSpeed = speed;
         crash();

@@ -37,10 +37,9 @@ public class RoadManager : MonoBehaviour
 		if (objectQueue.Peek().localPosition.z <= recycleOffset)
 		{
 			Transform o = objectQueue.Dequeue();
-			// The new position comes from the new head minus recycleOffset, which assumes a queue
-			// of exactly two objects. With more, recycled pieces overlap. At most one piece moves
-			// per frame.
-			nextPosition.z = objectQueue.Peek().localPosition.z - recycleOffset;
+			// The new position comes from the last piece minus recycleOffset. At most one piece
+			// moves per frame.
+			nextPosition.z = objectQueue.ToArray()[objectQueue.Count - 1].localPosition.z - recycleOffset;
 			o.localPosition = nextPosition;
 			objectQueue.Enqueue(o);
 		}

@@ -218,6 +218,24 @@ public class GameTests
         }
         Assert.True(moved >= 1);
         Assert.True(pieces[0].transform.position.z != pieces[1].transform.position.z);
+
+        // Three pieces stay 100 apart once the front one moves behind the last.
+        RoadManager three = new GameObject("RoadManager").AddComponent<RoadManager>();
+        three.prefab = ((RoadManager[])Object.FindObjectsOfType(typeof(RoadManager)))[0].prefab;
+        three.numberOfObjects = 3;
+        three.recycleOffset = -100;
+        play("run 400");
+        List<float> z = new List<float>();
+        foreach (Road piece in (Road[])Object.FindObjectsOfType(typeof(Road)))
+        {
+            if (piece != pieces[0] && piece != pieces[1])
+            {
+                z.Add(piece.transform.position.z);
+            }
+        }
+        z.Sort();
+        Assert.Equal(100f, z[1] - z[0], 1);
+        Assert.Equal(100f, z[2] - z[1], 1);
     }
 
     [Fact]
