@@ -12,10 +12,10 @@ public class ChoosePlayScene : MonoBehaviour {
 		buttonPlayTwoWay.positionFromCenter(-0.15f, 0.20f);
 		buttonPlayTwoWay.onTouchUpInside += twoway;
 		
-		UIText text2 = new UIText( "arial", "arial.png" );
-		UITextInstance textInstance5 = text2.addTextInstance("SELECT ROAD TYPE", 0f, 0f, 1f );
-		textInstance5.setColorForAllLetters( Color.white );
-		textInstance5.positionFromBottom( 0.05f );
+		UIText text = new UIText( "arial", "arial.png" );
+		UITextInstance titleText = text.addTextInstance("SELECT ROAD TYPE", 0f, 0f, 1f );
+		titleText.setColorForAllLetters( Color.white );
+		titleText.positionFromBottom( 0.05f );
 		
 		
 	}

@@ -8,7 +8,7 @@ public class CrashScreen : MonoBehaviour
 {
 	private UIStateSprite bg;
 	private UIButton buttonMenu;
-	private UIButton buttonResume;
+	private UIButton buttonRestart;
 	
 	public bool crashed;
 	public bool invoked;
@@ -35,10 +35,10 @@ public class CrashScreen : MonoBehaviour
 		buttonMenu.onTouchUpInside += buttonMenuTouch;
 		buttonMenu.hidden = true;
 		
-		buttonResume = UIButton.create( "button_restart.png", "button_restart_over.png", 0, 0 );
-		buttonResume.positionFromCenter( 0.2f, 0 );
-		buttonResume.onTouchUpInside += buttonRestartTouch;
-		buttonResume.hidden = true;
+		buttonRestart = UIButton.create( "button_restart.png", "button_restart_over.png", 0, 0 );
+		buttonRestart.positionFromCenter( 0.2f, 0 );
+		buttonRestart.onTouchUpInside += buttonRestartTouch;
+		buttonRestart.hidden = true;
 	}
 	
 	public static bool mobilecore_showing = false;
@@ -81,7 +81,7 @@ public class CrashScreen : MonoBehaviour
 		scoreText.text = "Money Won: "+ScoreSystem.getInstance().getGamePoints();
 		scoreText.hidden = false;
 		buttonMenu.hidden = false;
-		buttonResume.hidden = false;
+		buttonRestart.hidden = false;
 	}
 	
 	public void buttonMenuTouch( UIButton sender )

@@ -16,7 +16,7 @@ public class GarageUI : MonoBehaviour
     /// Vehicles.price use the same order and length.
     /// </summary>
     private GameObject[] vehicle = new GameObject[5];
-    private UIButton lokot;
+    private UIButton lockIcon;
     private int counter = 0;
     private UITextInstance price;
     
@@ -71,14 +71,14 @@ public class GarageUI : MonoBehaviour
         buttonBuy.onTouchUpInside += buy;
         buttonBuy.hidden = true;
 
-        lokot = UIButton.create("lock.png", "lock.png", 0, 0);
-        lokot.positionFromCenter(-0.05f, 0.0f);
+        lockIcon = UIButton.create("lock.png", "lock.png", 0, 0);
+        lockIcon.positionFromCenter(-0.05f, 0.0f);
 
         price = hudText.addTextInstance("50000", 0.0f, 0.0f, 0.8f);
         price.setColorForAllLetters(Color.white);
         price.positionFromCenter(0.15f, 0.0f);
 
-        lokot.hidden = true;
+        lockIcon.hidden = true;
         price.hidden = true;
 
         var buttonLeft = UIButton.create("arrow_left.png", "arrow_left_over.png", 0, 0);
@@ -105,14 +105,14 @@ public class GarageUI : MonoBehaviour
 
     public void hideLock()
     {
-        lokot.hidden = true;
+        lockIcon.hidden = true;
         price.hidden = true;
         buttonPlay.hidden = false;
     }
     
     public void showLock()
     {
-        lokot.hidden = false;
+        lockIcon.hidden = false;
         price.hidden = false;
         buttonPlay.hidden = true;
         price.text = Vehicles.price[counter] + "";

@@ -45,10 +45,10 @@ public class MainMenu : MonoBehaviour
 		buttonQuit.onTouchUpInside += exit;
 		
 		
-		UIText text2 = new UIText( "arial", "arial.png" );
-		UITextInstance textInstance5 = text2.addTextInstance("DESERT TRAFFIC RACE", 0f, 0f, 1f );
-		textInstance5.setColorForAllLetters( Color.white );
-		textInstance5.positionFromBottom( 0.05f );
+		UIText text = new UIText( "arial", "arial.png" );
+		UITextInstance titleText = text.addTextInstance("DESERT TRAFFIC RACE", 0f, 0f, 1f );
+		titleText.setColorForAllLetters( Color.white );
+		titleText.positionFromBottom( 0.05f );
 		
 		
 	}
