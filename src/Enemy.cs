@@ -204,7 +204,6 @@ public class Enemy : MonoBehaviour
 						}
 						
 						if( countCheck == 0 && isSwitchingLanes ){
-						Vector3 moveX = new Vector3( Mathf.Abs( speed/5.0f ), 0, 0 );
 						// Each step covers fixedDeltaTime*2 of the remaining gap, for example
 						// 0.02*2 = 4%, so x approaches endX and the x check ends the move.
 						rigidbody.position = Vector3.Lerp( transform.position, new Vector3( endX, transform.position.y, transform.position.z ), Time.fixedDeltaTime * smooth );
@@ -241,7 +240,6 @@ public class Enemy : MonoBehaviour
 						}
 						
 						if( countCheck == 0 && isSwitchingLanes ){
-						Vector3 moveX = moveX = new Vector3( Mathf.Abs( speed/5.0f ), 0, 0 );
 						rigidbody.position = Vector3.Lerp( transform.position, new Vector3( endX, transform.position.y, transform.position.z ), Time.fixedDeltaTime * smooth );
 						}
 					}
@@ -314,10 +312,6 @@ public class Enemy : MonoBehaviour
 	{
 		if( collision.collider.tag == "enemy")
 		{
-			Vector3 position = new Vector3( transform.position.x, 1, transform.position.z );
-			Vector3 forward = Vector3.forward;
-			Vector3 back = Vector3.back;
-			
 			Debug.Log(transform.gameObject.name+" collided with "+collision.collider.gameObject.name+". Speed was: "+speedAdjusted );			
 		}else
 		if( collision.collider.tag == "Player")

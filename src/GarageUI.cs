@@ -15,7 +15,7 @@ public class GarageUI : MonoBehaviour
     /// Five scene objects are looked up by name. Indexing assumes Vehicles.vehicle and
     /// Vehicles.price use the same order and length.
     /// </summary>
-    private GameObject[] vehicle = new GameObject[5];
+    private GameObject[] vehicle = new GameObject[Vehicles.vehicle.Length];
     private UIButton lockIcon;
     private int counter = 0;
     private UITextInstance price;
@@ -44,8 +44,6 @@ public class GarageUI : MonoBehaviour
         // showCar runs before the buttons exist, while showData, which uses them, waits until the
         // first arrow press, so the first car shows no lock state.
         showCar();
-
-        var shadowColor = new Color32(255, 0, 0, 255);
 
         var hudText = new UIText("arial", "arial.png");
 

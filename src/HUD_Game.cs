@@ -28,7 +28,6 @@ public class HUD_Game : MonoBehaviour
 
 	void Start(){
 
-		var shadowColor = new Color32(66,188,255,255);
 		var bonusColor = new Color32(255,182,164,255);
 
 		var hudText = new UIText("arial","arial.png");

@@ -88,8 +88,7 @@ public class ScoreSystem : MonoBehaviour
 
     public int getUserPoints()
     {
-        int earnedPoints = PlayerPrefs.GetInt("points", 0);
-        return earnedPoints;
+        return PlayerPrefs.GetInt("points", 0);
     }
 
     /// <summary>
@@ -102,9 +101,7 @@ public class ScoreSystem : MonoBehaviour
 
     public void saveUserPoints(int points)
     {
-        int usersPoints = getUserPoints();
-        int newUsersPoints = usersPoints + points;
-        PlayerPrefs.SetInt("points", newUsersPoints);
+        PlayerPrefs.SetInt("points", getUserPoints() + points);
     }
 
     /// <summary>
@@ -113,8 +110,7 @@ public class ScoreSystem : MonoBehaviour
     /// </summary>
     public int getCar(int i)
     {
-        int car = PlayerPrefs.GetInt("" + i, 0);
-        return car;
+        return PlayerPrefs.GetInt("" + i, 0);
     }
 
     public void saveCar(int i)
